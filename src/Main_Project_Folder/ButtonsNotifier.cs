@@ -166,6 +166,61 @@ public class ButtonsNotifier : MonoBehaviour
     {
         if (purchaseType != 0)
         {
+            popupInapp.alpha = 1;
+            if (purchaseType == 6)
+            {
+                if (AppStore.IsOwned(products[4]))
+                    grantPurchase(4);
+                if (AppStore.IsOwned(products[5]))
+                    grantPurchase(5);
+            }
+            else if (AppStore.Purchase(products[purchaseType]))
+            {
+                grantPurchase(purchaseType);
+            }
+        }
+    }
+
+    private static readonly string[] products = { "", "cash25000", "cash100000", "cash250000", "unlockall", "noads" };
+
+    private void grantPurchase(int type)
+    {
+        if (type <= 3)
+        {
+            Shared.Instance.currency += new[] { 0, 25000, 100000, 250000 }[type];
+            Shared.Instance.SaveScore();
+            string lab;
+            cashAmount.text = lab = Shared.Instance.currency.ToString();
+            cashAmtShop.text = lab;
+            cashAmtLevel.text = lab;
+        }
+        else if (type == 4)
+        {
+            for (int car = 1; car <= Shared.Instance.carLocked.Length; car++)
+            {
+                Shared.Instance.carLocked[car - 1] = "0";
+                Shared.Instance.loadCarColor(car.ToString());
+                for (int color = 0; color < Shared.Instance.carColor.Length; color++)
+                    Shared.Instance.carColor[color] = "0";
+                Shared.Instance.storeCarColor(car.ToString());
+            }
+            Shared.Instance.StoreData();
+            Shared.Instance.loadCarColor(currentCar.ToString());
+            PlayerPrefs.SetString("level2", "no");
+            PlayerPrefs.SetString("level3", "no");
+            level2Locked.alpha = 0;
+            level3Locked.alpha = 0;
+            carLock.alpha = 0;
+            nextBt.enabled = true;
+            carPowerUps();
+            Shared.Instance.setUnlockDone();
+            unlockAll.alpha = 0;
+            unlockBt.enabled = false;
+        }
+        else if (type == 5)
+        {
+            Shared.Instance.setRemoveAdsDone();
+            adsButton.enabled = false;
         }
     }
 
@@ -183,9 +238,7 @@ public class ButtonsNotifier : MonoBehaviour
         if (soundstate == ToggleButtonStates.Closed)
             AudioListener.volume = 0;
 
-        Social.Active.localUser.Authenticate((bool success) =>
-        {
-        });
+        Social.Active.localUser.Authenticate(ProcessAuthentication);
     }
 
     void Start()
@@ -274,6 +327,7 @@ public class ButtonsNotifier : MonoBehaviour
         if (rateCount >= 2)
         {
             PlayerPrefs.SetInt("gameLaunch", 0);
+            ratePopup.alpha = 1;
         }
         else
         {
@@ -333,6 +387,7 @@ public class ButtonsNotifier : MonoBehaviour
 
     public void onLeaderBoard()
     {
+        Social.ShowLeaderboardUI();
     }
 
     public void showRewardVideo()
@@ -637,6 +692,10 @@ public class ButtonsNotifier : MonoBehaviour
     #region General
     public void SaveMoreButtonsPositions()
     {
+        FacbookPosition = Facebook.transform.localPosition;
+        RatingsPosition = Rating.transform.localPosition;
+        NoAdsPosition = NoAds.transform.localPosition;
+        RestorePosition = Restore.transform.localPosition;
     }
     #endregion
 
@@ -683,6 +742,12 @@ public class ButtonsNotifier : MonoBehaviour
 
     public void ScaleMoreButtons()
     {
+        TweenScale.Begin(Rating.gameObject, 0, Vector3.zero);
+        TweenScale.Begin(NoAds.gameObject, 0, Vector3.zero);
+        TweenScale.Begin(Restore.gameObject, 0, Vector3.zero);
+        TweenPosition.Begin(Rating.gameObject, 0, MoreButtons.transform.localPosition);
+        TweenPosition.Begin(NoAds.gameObject, 0, MoreButtons.transform.localPosition);
+        TweenPosition.Begin(Restore.gameObject, 0, MoreButtons.transform.localPosition);
     }
     #endregion
 

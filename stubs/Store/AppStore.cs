@@ -14,5 +14,10 @@ public static class AppStore
         return isPaid;
     }
 
-    public static bool IsOwned(string product) => paid.Contains(product);
+    public static bool IsOwned(string product)
+    {
+        bool isOwned = paid.Contains(product);
+        Debug.Log("app store: " + product + (isOwned ? " owned" : " not owned"));
+        return isOwned;
+    }
 }
