@@ -1,5 +1,5 @@
-// The host's part of the game: it loads a scene as the Unity player would ("menu" first, or the one named as the
-// argument: "race", "items"), runs its frames and reads commands, one a line: a handler name clicks the button
+// The host's part of the game: it loads a scene as the Unity player would (the menu, where the game starts, or
+// the NGUI examples' scene with the argument "items"), runs its frames and reads commands, one a line: a handler name clicks the button
 // bound to it; "wait SECONDS" lets game time pass at 60 frames a second; "key Escape" presses the key for a
 // frame; "axis NAME VALUE" holds a control axis (Horizontal to steer, Vertical -1 to brake). After each command
 // it prints what the player would see.
@@ -13,7 +13,7 @@ Application.quitting += () =>
     Console.WriteLine("the game quits");
     Environment.Exit(0);
 };
-Engine.Load(args.Length > 0 ? Engine.Levels.FindIndex(l => l.Key == args[0]) : 0);
+Engine.Load(args.Length > 0 && args[0] == "items" ? 2 : 0);
 Engine.Frame(1 / 60f);
 Console.WriteLine(Scenes.Describe());
 string line;

@@ -61,7 +61,7 @@ public static class Scenes
         for (int i = 0; i < traffic.Length; i++)
         {
             var car = new GameObject("traffic" + (i + 1));
-            car.transform.position = new Vector3(0, 0, 40 + 15 * i);
+            car.transform.position = new Vector3(0, 0, 30 + 12 * i);
             traffic[i] = car.AddComponent<TransformCarControllerAI>();
             traffic[i].lane = new[] { 2, 3, 1, 4 }[i % 4];
             foreach (bool isLeft in new[] { true, false })

@@ -535,7 +535,7 @@ public class InGameNotifier : MonoBehaviour
         {
             if (AICars[i].lane == tempLane)
             {
-                if ((AICars[i].transform.position.z - CurrentCar.transform.position.z) < tempDis)
+                if (AICars[i].transform.position.z > CurrentCar.transform.position.z && (AICars[i].transform.position.z - CurrentCar.transform.position.z) < tempDis)
                 {
                     tempDis = AICars[i].transform.position.z - CurrentCar.transform.position.z;
                     tempAICar = AICars[i];

@@ -10,7 +10,7 @@ public class TransformCarControllerAI : MonoBehaviour
 
     public int lane = 1;
     public int ChangingLane;
-    public float speed = 0.45f;             // velo, as the player's car
+    public float speed = 0.3f;              // velo, as the player's car
     public float laneChangeSpeed = 2f;      // sideways units a second
     public float freeGap = 8f;              // how far along the road a lane must be clear to move into it
     public float leftBehind = 20f;
