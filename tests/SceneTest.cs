@@ -37,4 +37,21 @@ public abstract class SceneTest : IDisposable
         Assert.True(Scenes.Click(handler));
         Engine.Frame(1 / 60f);
     }
+
+    // What the game prints while the action runs: addresses opened, logs.
+    protected static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
 }
