@@ -161,8 +161,9 @@ public static class Scenes
         lines.Add("sprites: " + string.Join(" | ", All<UI2DSprite>().Select(Sprite)));
         lines.Add("bars: " + string.Join(" ", All<UISprite>().Select(b => b.gameObject.name + " " + F(b.fillAmount))));
         lines.Add("disabled buttons: " + string.Join(" ", All<UIButton>().Where(b => !b.enabled).Select(b => b.method)));
-        lines.Add("audio: " + string.Join(", ", All<AudioSource>().Select(a => a.gameObject.name + (a.isPlaying ? " playing" : " silent") + " volume " + F(a.volume)))
-            + "; sound volume " + F(AudioListener.volume));
+        if (All<AudioSource>().Any())
+            lines.Add("audio: " + string.Join(", ", All<AudioSource>().Select(a => a.gameObject.name + (a.isPlaying ? " playing" : " silent") + " volume " + F(a.volume)))
+                + "; sound volume " + F(AudioListener.volume));
         foreach (var car in All<TransformCarController>())
             lines.Add("car " + car.gameObject.name + " paint " + car.GetComponent<SpriteRenderer>().sprite?.name + ": lane " + Lane(car.transform.position.x)
                 + " x " + F(car.transform.position.x) + ", " + (int)(car.velo * 209) + " km/h, health " + F(car.health) + (car.isDestroyed ? ", destroyed" : ""));
