@@ -23,22 +23,85 @@ public class Shared
     public string[] carBraking;
     public string env = "01";
 
-    public void LoadScore() { currency = PlayerPrefs.GetFloat("Currency", 0); }
-    public void SaveScore() { PlayerPrefs.SetFloat("Currency", currency); }
-    public void LoadData() { carLocked = Load("CarLocked", CarPrices); }
-    public void StoreData() { Store("CarLocked", carLocked); }
-    public void loadCarColor(string car) { carColor = Load("CarColor" + car, PaintPrices); }
-    public void storeCarColor(string car) { Store("CarColor" + car, carColor); }
-    public void LoadCarVelocity() { carVelocity = Load("CarVelocity", Velocities); }
-    public void StoreCarVelocity() { Store("CarVelocity", carVelocity); }
-    public void LoadCarHandling() { carHandling = Load("CarHandling", Handlings); }
-    public void StoreCarHandling() { Store("CarHandling", carHandling); }
-    public void LoadCarBraking() { carBraking = Load("CarBraking", Brakings); }
-    public void StoreCarBraking() { Store("CarBraking", carBraking); }
-    public int isUnlockDone() { return PlayerPrefs.GetInt("UnlockDone", 0); }
-    public void setUnlockDone() { PlayerPrefs.SetInt("UnlockDone", 1); }
-    public int isRemoveAdsDone() { return PlayerPrefs.GetInt("RemoveAdsDone", 0); }
-    public void setRemoveAdsDone() { PlayerPrefs.SetInt("RemoveAdsDone", 1); }
+    public void LoadScore()
+    {
+        currency = PlayerPrefs.GetFloat("Currency", 0);
+    }
+
+    public void SaveScore()
+    {
+        PlayerPrefs.SetFloat("Currency", currency);
+    }
+
+    public void LoadData()
+    {
+        carLocked = Load("CarLocked", CarPrices);
+    }
+
+    public void StoreData()
+    {
+        Store("CarLocked", carLocked);
+    }
+
+    public void loadCarColor(string car)
+    {
+        carColor = Load("CarColor" + car, PaintPrices);
+    }
+
+    public void storeCarColor(string car)
+    {
+        Store("CarColor" + car, carColor);
+    }
+
+    public void LoadCarVelocity()
+    {
+        carVelocity = Load("CarVelocity", Velocities);
+    }
+
+    public void StoreCarVelocity()
+    {
+        Store("CarVelocity", carVelocity);
+    }
+
+    public void LoadCarHandling()
+    {
+        carHandling = Load("CarHandling", Handlings);
+    }
+
+    public void StoreCarHandling()
+    {
+        Store("CarHandling", carHandling);
+    }
+
+    public void LoadCarBraking()
+    {
+        carBraking = Load("CarBraking", Brakings);
+    }
+
+    public void StoreCarBraking()
+    {
+        Store("CarBraking", carBraking);
+    }
+
+    public int isUnlockDone()
+    {
+        return PlayerPrefs.GetInt("UnlockDone", 0);
+    }
+
+    public void setUnlockDone()
+    {
+        PlayerPrefs.SetInt("UnlockDone", 1);
+    }
+
+    public int isRemoveAdsDone()
+    {
+        return PlayerPrefs.GetInt("RemoveAdsDone", 0);
+    }
+
+    public void setRemoveAdsDone()
+    {
+        PlayerPrefs.SetInt("RemoveAdsDone", 1);
+    }
 
     // Each car's three upgrades, "powerup1" to "powerup3" (speed, handling, braking): a price for each step, "0" once bought.
     public List<Dictionary<string, List<string>>> loadPowerUps(List<Dictionary<string, List<string>>> cars)
