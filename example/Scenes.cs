@@ -167,9 +167,10 @@ public static class Scenes
         foreach (var car in All<TransformCarController>())
             lines.Add("car " + car.gameObject.name + " paint " + car.GetComponent<SpriteRenderer>().sprite?.name + ": lane " + Lane(car.transform.position.x)
                 + " x " + F(car.transform.position.x) + ", " + (int)(car.velo * 209) + " km/h, health " + F(car.health) + (car.isDestroyed ? ", destroyed" : ""));
+        float playerZ = All<TransformCarController>().Select(c => c.transform.position.z).FirstOrDefault();
         foreach (var car in All<TransformCarControllerAI>())
         {
-            float ahead = car.transform.position.z - All<TransformCarController>().Select(c => c.transform.position.z).FirstOrDefault();
+            float ahead = car.transform.position.z - playerZ;
             var lights = All<Indicator>().Where(i => i.car == car && i.renderer.enabled).Select(i => i.isLeft ? "left" : "right");
             lines.Add(car.gameObject.name + ": lane " + car.lane + (car.ChangingLane != 0 ? " changing " + (car.ChangingLane < 0 ? "left" : "right") : "")
                 + ", " + F(ahead) + " ahead" + (lights.Any() ? ", indicator " + string.Join(" ", lights) + " on" : ""));

@@ -47,8 +47,9 @@ public class TransformCarController : MonoBehaviour
                     velo = Mathf.Min(velo, car.speed);
             }
         }
-        position.z += velo * UnitsPerVelo * Time.deltaTime;
-        distanceCovered += velo * UnitsPerVelo * Time.deltaTime;
+        float step = velo * UnitsPerVelo * Time.deltaTime;
+        position.z += step;
+        distanceCovered += step;
         transform.position = position;
 
         if (health <= 0)
