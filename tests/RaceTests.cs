@@ -282,16 +282,24 @@ public class RaceTests : SceneTest
     }
 
     [Fact]
-    public void ShareOpensThePageAndTheAdsPopupCloses()
+    public void ShareAndLeaderboardAnswerAndNoAdsIsGrantedOnlyWhenPaid()
     {
         StartRace();
         Assert.Contains("opens https://www.facebook.com/", Printed(() => Click("FBShares")));
-        game.popupAds.alpha = 1;
+        Assert.Contains("no leaderboard shown", Printed(() => Click("onLeaderBoard")));
         Click("onAdsPurchaseClick");
-        Click("onAdsPurchaseYes");
-        Assert.Equal(0, game.popupAds.alpha);
-        game.popupAds.alpha = 1;
+        Assert.Equal(1, game.popupAds.alpha);
         Click("onAdsPurchaseNo");
         Assert.Equal(0, game.popupAds.alpha);
+        Click("onAdsPurchaseClick");
+        Assert.Contains("noads not paid", Printed(() => Click("onAdsPurchaseYes")));
+        Assert.Equal(0, game.popupAds.alpha);
+        Assert.Equal(0, Shared.Instance.isRemoveAdsDone());
+        Assert.True(game.adsBt.enabled);
+        AppStore.paid.Add("noads");
+        Click("onAdsPurchaseClick");
+        Click("onAdsPurchaseYes");
+        Assert.Equal(1, Shared.Instance.isRemoveAdsDone());
+        Assert.False(game.adsBt.enabled);
     }
 }

@@ -181,7 +181,7 @@ public class ButtonsNotifier : MonoBehaviour
         }
     }
 
-    private static readonly string[] products = { "", "cash25000", "cash100000", "cash250000", "unlockall", "noads" };
+    internal static readonly string[] products = { "", "cash25000", "cash100000", "cash250000", "unlockall", "noads" };
 
     private void grantPurchase(int type)
     {

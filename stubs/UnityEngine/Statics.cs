@@ -57,7 +57,7 @@ namespace UnityEngine
     // Kept in a file, so that a second run finds what the first saved.
     public static class PlayerPrefs
     {
-        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TrafficRacer", "PlayerPrefs.txt");
+        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "TrafficRacer", "PlayerPrefs.txt");
         static string loadedPath;
         static Dictionary<string, string> values;
 

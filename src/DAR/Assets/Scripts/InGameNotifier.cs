@@ -784,11 +784,17 @@ public class InGameNotifier : MonoBehaviour
     public void onAdsPurchaseClick()
     {
         SelectedPurchase = 5;
+        popupAds.alpha = 1;
     }
 
     public void onAdsPurchaseYes()
     {
         popupAds.alpha = 0;
+        if (AppStore.Purchase(ButtonsNotifier.products[SelectedPurchase]))
+        {
+            Shared.Instance.setRemoveAdsDone();
+            adsBt.enabled = false;
+        }
     }
 
     public void onAdsPurchaseNo()
@@ -798,6 +804,7 @@ public class InGameNotifier : MonoBehaviour
 
     public void onLeaderBoard()
     {
+        Social.ShowLeaderboardUI();
     }
 
     public UnityEngine.AudioSource[] audio;
