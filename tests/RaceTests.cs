@@ -101,12 +101,20 @@ public class RaceTests : SceneTest
         Place(game.AICars[3], 4, -2);
         game.OverTakes();
         Assert.Equal("", game.overtakeLabel.text);
+        SetCarX(-1.107f);
         Place(game.AICars[4], 3, -2);
         game.OverTakes();
-        Assert.Equal("1", game.overtakeLabel.text);
-        SetCarX(-1.107f);
+        Assert.Equal("", game.overtakeLabel.text);
+        SetCarX(-0.47f);
         game.OverTakes();
         Assert.Equal("1", game.overtakeLabel.text);
+        game.OverTakes();
+        Assert.Equal("1", game.overtakeLabel.text);
+        Place(game.AICars[4], 3, 2);
+        game.OverTakes();
+        Place(game.AICars[4], 3, -2);
+        game.OverTakes();
+        Assert.Equal("2", game.overtakeLabel.text);
     }
 
     [Fact]

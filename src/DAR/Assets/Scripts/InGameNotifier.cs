@@ -222,6 +222,8 @@ public class InGameNotifier : MonoBehaviour
 
         for (int i = 0; i < AICars.Length; i++)
         {
+            if (AICars[i].transform.position.z > CurrentCar.transform.position.z)
+                AICars[i].overtaken = false;
             if (tempLane2 == 1 && AICars[i].lane == 2)
             {
                 if (CurrentCar.transform.position.x - AICars[i].transform.position.x > -1.8)
@@ -230,9 +232,10 @@ public class InGameNotifier : MonoBehaviour
                     {
                         if (AICars[i].transform.position.z - CurrentCar.transform.position.z < 0)
                         {
-                            if (AICars[i].transform.position.z - CurrentCar.transform.position.z > -5)
+                            if (AICars[i].transform.position.z - CurrentCar.transform.position.z > -5 && !AICars[i].overtaken)
                             {
                                 overTakeCount = overTakeCount + 1;
+                                AICars[i].overtaken = true;
                                 InvokeRepeating("showLabel2", 0, 2.5f);
                                 isActive = true;
                                 overtakeLabel.text = overTakeCount.ToString();
@@ -250,9 +253,10 @@ public class InGameNotifier : MonoBehaviour
                     {
                         if (AICars[i].transform.position.z - CurrentCar.transform.position.z < 0)
                         {
-                            if (AICars[i].transform.position.z - CurrentCar.transform.position.z > -5)
+                            if (AICars[i].transform.position.z - CurrentCar.transform.position.z > -5 && !AICars[i].overtaken)
                             {
                                 overTakeCount = overTakeCount + 1;
+                                AICars[i].overtaken = true;
                                 InvokeRepeating("showLabel2", 0, 2.5f);
                                 isActive = true;
                                 overtakeLabel.text = overTakeCount.ToString();
@@ -272,9 +276,10 @@ public class InGameNotifier : MonoBehaviour
                     {
                         if (AICars[i].transform.position.z - CurrentCar.transform.position.z < 0)
                         {
-                            if (AICars[i].transform.position.z - CurrentCar.transform.position.z > -5)
+                            if (AICars[i].transform.position.z - CurrentCar.transform.position.z > -5 && !AICars[i].overtaken)
                             {
                                 overTakeCount = overTakeCount + 1;
+                                AICars[i].overtaken = true;
                                 InvokeRepeating("showLabel2", 0, 2.5f);
                                 isActive = true;
                                 overtakeLabel.text = overTakeCount.ToString();

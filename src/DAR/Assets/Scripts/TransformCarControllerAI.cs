@@ -15,6 +15,7 @@ public class TransformCarControllerAI : MonoBehaviour
     public float freeGap = 8f;              // how far along the road a lane must be clear to move into it
     public float leftBehind = 20f;
     public float spacing = 15f;
+    public bool overtaken;                  // counted by InGameNotifier.OverTakes since it was last ahead of the player
 
     TransformCarController player;
 
