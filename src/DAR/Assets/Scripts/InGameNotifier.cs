@@ -47,7 +47,7 @@ public class InGameNotifier : MonoBehaviour
     public UILabel overtakeMoney;
     public UILabel totalMoney;
 
-    int tempLane2;
+    int playerLane;
 
     int overTakeCount;
     bool isFast;
@@ -201,30 +201,30 @@ public class InGameNotifier : MonoBehaviour
     {
         if (CurrentCar.transform.position.x > -3.7723f && CurrentCar.transform.position.x < -2.2696f)
         {
-            tempLane2 = 1;
+            playerLane = 1;
         }
         else if (CurrentCar.transform.position.x > -2.0485f && CurrentCar.transform.position.x < -0.165f)
         {
-            tempLane2 = 2;
+            playerLane = 2;
         }
         else if (CurrentCar.transform.position.x > 0.165f && CurrentCar.transform.position.x < 2.0485f)
         {
-            tempLane2 = 3;
+            playerLane = 3;
         }
         else if (CurrentCar.transform.position.x > 2.2696f && CurrentCar.transform.position.x < 3.7723f)
         {
-            tempLane2 = 4;
+            playerLane = 4;
         }
         else
         {
-            tempLane2 = 0;
+            playerLane = 0;
         }
 
         for (int i = 0; i < AICars.Length; i++)
         {
             if (AICars[i].transform.position.z > CurrentCar.transform.position.z)
                 AICars[i].overtaken = false;
-            if (tempLane2 == 1 && AICars[i].lane == 2)
+            if (playerLane == 1 && AICars[i].lane == 2)
             {
                 if (CurrentCar.transform.position.x - AICars[i].transform.position.x > -1.8)
                 {
@@ -245,7 +245,7 @@ public class InGameNotifier : MonoBehaviour
                 }
             }
 
-            else if (tempLane2 == 2 && AICars[i].lane == 3)
+            else if (playerLane == 2 && AICars[i].lane == 3)
             {
                 if (CurrentCar.transform.position.x - AICars[i].transform.position.x > -1.8)
                 {
@@ -267,7 +267,7 @@ public class InGameNotifier : MonoBehaviour
                 }
             }
 
-            else if (tempLane2 == 3 && AICars[i].lane == 4)
+            else if (playerLane == 3 && AICars[i].lane == 4)
             {
 
                 if (CurrentCar.transform.position.x - AICars[i].transform.position.x > -1.8)
