@@ -351,7 +351,7 @@ public class InGameNotifier : MonoBehaviour
         if (!CurrentCar.isDestroyed)
         {
             distance.text = ((float)((int)(CurrentCar.distanceCovered)) / 100).ToString();
-            score.text = ((int)(CurrentCar.distanceCovered * 1)).ToString();
+            score.text = ((int)CurrentCar.distanceCovered).ToString();
         }
 
         //Car Speed (KPH)
@@ -381,19 +381,17 @@ public class InGameNotifier : MonoBehaviour
                     break;
             }
 
-            int sc = System.Convert.ToInt32(float.Parse(score.text.ToString()));
-
             pause.enabled = false;
             cameraButton.enabled = false;
 
-            GameOverDistance.text = distance.text.ToString() + " KM";
-            GameOverDistanceMoney.text = (float.Parse(distance.text.ToString()) * 10).ToString("f0");
+            GameOverDistance.text = distance.text + " KM";
+            GameOverDistanceMoney.text = (float.Parse(distance.text) * 10).ToString("f0");
             totalSpeed.text = elapsedTime.ToString("00.0") + " S";
             overtake.text = overTakeCount.ToString();
             overtakeMoney.text = (overTakeCount * 20).ToString();
 
-            float distDiv = 0;
-            if (float.TryParse(elapsedTime.ToString("00.0"), out distDiv))
+            float topSpeedTime = 0;
+            if (float.TryParse(elapsedTime.ToString("00.0"), out topSpeedTime))
             {
                 totalSpeedMoney.text = ((float.Parse(elapsedTime.ToString("00.0"))) * 10).ToString();
             }
