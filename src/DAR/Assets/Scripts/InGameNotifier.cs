@@ -199,7 +199,7 @@ public class InGameNotifier : MonoBehaviour
 
     public void OverTakes()
     {
-        if (CurrentCar.transform.position.x > -3.7723f && CurrentCar.transform.position.x < -2.2696f)
+        if (CurrentCar.transform.position.x > -TransformCarController.RoadEdge && CurrentCar.transform.position.x < -2.2696f)
         {
             playerLane = 1;
         }
@@ -211,7 +211,7 @@ public class InGameNotifier : MonoBehaviour
         {
             playerLane = 3;
         }
-        else if (CurrentCar.transform.position.x > 2.2696f && CurrentCar.transform.position.x < 3.7723f)
+        else if (CurrentCar.transform.position.x > 2.2696f && CurrentCar.transform.position.x < TransformCarController.RoadEdge)
         {
             playerLane = 4;
         }
@@ -513,7 +513,7 @@ public class InGameNotifier : MonoBehaviour
         float tempDis = 1000000f;//far away to find teh nearest car
         int tempLane;
 
-        if (CurrentCar.transform.position.x > -3.7723f && CurrentCar.transform.position.x < -2.2696f)
+        if (CurrentCar.transform.position.x > -TransformCarController.RoadEdge && CurrentCar.transform.position.x < -2.2696f)
         {
             tempLane = 1;
         }
@@ -525,7 +525,7 @@ public class InGameNotifier : MonoBehaviour
         {
             tempLane = 3;
         }
-        else if (CurrentCar.transform.position.x > 2.2696f && CurrentCar.transform.position.x < 3.7723f)
+        else if (CurrentCar.transform.position.x > 2.2696f && CurrentCar.transform.position.x < TransformCarController.RoadEdge)
         {
             tempLane = 4;
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 public class TransformCarControllerAI : MonoBehaviour
 {
     // The middle of each lane between InGameNotifier's lane bounds.
-    public static readonly float[] LaneCentres = { (-3.7723f - 2.2696f) / 2, (-2.0485f - 0.165f) / 2, (0.165f + 2.0485f) / 2, (2.2696f + 3.7723f) / 2 };
+    public static readonly float[] LaneCentres = { (-TransformCarController.RoadEdge - 2.2696f) / 2, (-2.0485f - 0.165f) / 2, (0.165f + 2.0485f) / 2, (2.2696f + TransformCarController.RoadEdge) / 2 };
 
     public int lane = 1;
     public int ChangingLane;
