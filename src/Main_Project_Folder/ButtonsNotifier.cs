@@ -264,11 +264,7 @@ public class ButtonsNotifier : MonoBehaviour
         Shared.Instance.LoadCarVelocity();
         Shared.Instance.LoadCarHandling();
         Shared.Instance.LoadCarBraking();
-        if (int.TryParse(PlayerPrefs.GetString("SelectedCar", "01"), out currentCar))
-        {
-            
-        }
-        currentCar = (int.Parse(PlayerPrefs.GetString("SelectedCar", "01")));
+        currentCar = int.Parse(PlayerPrefs.GetString("SelectedCar", "01"));
         carTextures = Resources.LoadAll<Sprite>("0"+currentCar);
         if (Shared.Instance.isUnlockDone() == 1)
         {
