@@ -393,7 +393,7 @@ public class InGameNotifier : MonoBehaviour
             float topSpeedTime = 0;
             if (float.TryParse(elapsedTime.ToString("00.0"), out topSpeedTime))
             {
-                totalSpeedMoney.text = ((float.Parse(elapsedTime.ToString("00.0"))) * 10).ToString();
+                totalSpeedMoney.text = (topSpeedTime * 10).ToString();
             }
 
             float tempMoney = 0;
